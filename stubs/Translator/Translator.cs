@@ -14,10 +14,10 @@ using Microsoft.AspNetCore.Http;
 public class Translator
 {
     // The languages that the service offers, in the order of the columns of Words.
-    public static List<string> Codes = new List<string> { "en", "fr", "de", "es" };
+    static readonly List<string> Codes = new List<string> { "en", "fr", "de", "es" };
 
     // One row of equivalent words a row.
-    public static string[][] Words =
+    static readonly string[][] Words =
     {
         new string[] { "the", "le", "der", "el" },
         new string[] { "cat", "chat", "Katze", "gato" },
