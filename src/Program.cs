@@ -123,9 +123,12 @@ using System.Net ;
             	vTranslation = TranslateString(vTranslationText, vTranslationFrom, vTranslationTo);
 				break ;
 			}
-		// An empty file path means console output; cases that keep vTranslationFile empty print,
-		// the others overwrite the named file.
-		if (vTranslationFile == "")
+		// A failed service call sets Private.FatalError: an error is shown and no file is written.
+		// Otherwise an empty file path means console output; cases that keep vTranslationFile
+		// empty print, the others overwrite the named file.
+		if (Private.FatalError == true)
+			Console.Error.WriteLine("Error: a call to the translation service failed.");
+		else if (vTranslationFile == "")
 			Console.WriteLine(vTranslation);
 		else
 			File.WriteAllText(vTranslationFile, vTranslation);
@@ -284,9 +287,9 @@ using System.Net ;
                 return "";
 
             string LanguageCode = ReturnText.ToString();
-            // Throws KeyNotFoundException if the detected code was not in the list loaded by
-            // SetLanguageDictionaries.
-            string LanguageName = dLanguageCode2Name[LanguageCode];
+            // A detected code that is not in the list loaded by SetLanguageDictionaries is named
+            // by GetCultureDisplayName, as the codes of that list are.
+            string LanguageName = dLanguageCode2Name.ContainsKey(LanguageCode) ? dLanguageCode2Name[LanguageCode] : GetCultureDisplayName(LanguageCode);
             return LanguageName + " = " + LanguageCode;
          } // DetectString
 
@@ -329,8 +332,8 @@ using System.Net ;
             }
         }
 
-        // An error here or in any earlier call yields an empty translation, which Main still
-        // prints or writes.
+        // An error here or in any earlier call yields an empty translation, which Main reports as
+        // an error rather than print or write.
         if (Private.FatalError == true)
             return "";
 

@@ -74,6 +74,9 @@ public class ProgramTests
     public void DetectsTheLanguageOfAText()
     {
         Assert.Equal("French = fr", Run("le chat et le chien").Trim());
+        // A detected code that the loaded language list lacks is still named.
+        Program.dLanguageCode2Name.Remove("fr");
+        Assert.Equal("French = fr", Program.DetectString("le chat et le chien"));
     }
 
     [Fact]
@@ -113,9 +116,12 @@ public class ProgramTests
     }
 
     [Fact]
-    public void AnUnknownTargetLanguageGivesAnEmptyResult()
+    public void AnUnknownTargetLanguageGivesNoResultAndLeavesTheTargetFile()
     {
         Assert.Equal("", Run("hello world", "xx").Trim());
         Assert.True(Private.FatalError);
+        string vTarget = InFolder("translation.txt", "kept");
+        Run(InFolder("source.txt", "hello world"), "xx", vTarget);
+        Assert.Equal("kept", File.ReadAllText(vTarget));
     }
 }
