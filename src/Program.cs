@@ -145,17 +145,15 @@ using System.Net ;
             //  Get a dictionary of culture codes that match the given language
             //
             Dictionary<string, string> dcc = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
-            CultureInfo ci = null;
 
-            foreach (CultureInfo ci2 in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
+            foreach (CultureInfo ci in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
             {
-                ci = ci2;
                 // A culture matching both tests is added once, since else-if stops at the first.
                 if (ci.Parent.Name == PassedLanguageCode)
                 {
                     dcc.Add(ci.Name, ci.Name);
                 }
-                else if (ci.TwoLetterISOLanguageName.ToString() == PassedLanguageCode)
+                else if (ci.TwoLetterISOLanguageName == PassedLanguageCode)
                 {
                     dcc.Add(ci.Name, ci.Name);
                 }
