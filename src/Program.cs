@@ -258,7 +258,7 @@ using System.Net ;
                 Stream respStream = Resp.GetResponseStream();
                 try
                 {
-                    DataContractSerializer dc = new DataContractSerializer(System.Type.GetType("System.String"));
+                    DataContractSerializer dc = new DataContractSerializer(typeof(string));
                     ReturnText = (string)dc.ReadObject(respStream);
                 }
                 finally
@@ -284,7 +284,7 @@ using System.Net ;
             if (Private.FatalError == true)
                 return "";
 
-            string LanguageCode = ReturnText.ToString();
+            string LanguageCode = ReturnText;
             // A detected code that is not in the list loaded by SetLanguageDictionaries is named
             // by GetCultureDisplayName, as the codes of that list are.
             string LanguageName = dLanguageCode2Name.ContainsKey(LanguageCode) ? dLanguageCode2Name[LanguageCode] : GetCultureDisplayName(LanguageCode);
@@ -309,7 +309,7 @@ using System.Net ;
             Stream respStream = Resp.GetResponseStream();
             try
             {
-                DataContractSerializer dc = new DataContractSerializer(System.Type.GetType("System.String"));
+                DataContractSerializer dc = new DataContractSerializer(typeof(string));
                 ReturnText = (string)dc.ReadObject(respStream);
             }
             finally
@@ -335,7 +335,7 @@ using System.Net ;
         if (Private.FatalError == true)
             return "";
 
-        return ReturnText.ToString();
+        return ReturnText;
 
         } // TranslateString
 
