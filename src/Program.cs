@@ -17,8 +17,7 @@ using System.Net ;
     string vTranslationTo = "";
     string vTranslationFile = "";
     string vTranslationText = "";
-    // vTranslationText is empty here, so the language list in case 1 starts from an empty string.
-    string vTranslation = vTranslationText ;
+    string vTranslation = "";
 
     if (vArgs == 0 || vArgs >4)
 		{
